@@ -61,7 +61,7 @@ namespace Synoro.Areas.Admin.Controllers
             {
                 // Marking the posted object Modified makes SaveChanges write every scalar column
                 // from the form, keyed by the object's own ID.
-                _db.Entry(obj).State = System.Data.EntityState.Modified;
+                _db.Entry(obj).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
                 _db.SaveChanges();
                 return RedirectToAction("Index");
             }

@@ -57,7 +57,7 @@ namespace Synoro.Areas.Admin.Controllers
             // The full list is written back as a single XML value, so the page entity is marked
             // modified for the change to be saved.
             ap.SetDataToXML<FormFild>(Grid);
-            _db.Entry(ap).State = System.Data.EntityState.Modified;
+            _db.Entry(ap).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
             _db.SaveChanges();
             return View(new GridModel(Grid.OrderBy(r => r.Order).ToList()));
         }
@@ -76,7 +76,7 @@ namespace Synoro.Areas.Admin.Controllers
             XMLGrid.ID = ID;
             Grid.Add(XMLGrid);
             ap.SetDataToXML<FormFild>(Grid);
-            _db.Entry(ap).State = System.Data.EntityState.Modified;
+            _db.Entry(ap).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
             _db.SaveChanges();
             return View(new GridModel(Grid.OrderBy(r => r.Order).ToList()));
         }
@@ -93,7 +93,7 @@ namespace Synoro.Areas.Admin.Controllers
             // rewritten.
             Grid.RemoveAll(r => r.ID == ID);
             ap.SetDataToXML<FormFild>(Grid);
-            _db.Entry(ap).State = System.Data.EntityState.Modified;
+            _db.Entry(ap).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
             _db.SaveChanges();
             return View(new GridModel(Grid.OrderBy(r => r.Order).ToList()));
         }

@@ -1,0 +1,18 @@
+using System.Web.Mvc;
+
+namespace Synoro.Areas.Admin
+{
+    public class AdminAreaRegistration : AreaRegistration
+    {
+        public override string AreaName
+        {
+            get { return "Admin"; }
+        }
+
+        public override void RegisterArea(AreaRegistrationContext context)
+        {
+            context.MapRoute("Admin_default", "Admin/{controller}/{action}/{id}",
+                new { controller = "Main", action = "Index", id = UrlParameter.Optional });
+        }
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Synoro.MvcApplication" Language="C#" %>

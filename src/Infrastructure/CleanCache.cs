@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Web;
 
 namespace Synoro.Infrastructure
@@ -6,7 +7,8 @@ namespace Synoro.Infrastructure
     {
         public static void RestartApplication()
         {
-            HttpRuntime.UnloadAppDomain();
+            // Unloading aborts the requests still running, so this one is given a second to answer.
+            Task.Delay(1000).ContinueWith(t => HttpRuntime.UnloadAppDomain());
         }
     }
 }

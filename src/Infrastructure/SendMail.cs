@@ -65,7 +65,7 @@ namespace Synoro.Infrastructure
 
         static private int SendEmail(OutEmail om)
         {
-            if (om.LastTry > DateTime.Now && DateTime.Now > om.LastTry.AddSeconds(TimeInterval))
+            if (om.TimesSent > 0 && DateTime.Now < om.LastTry.AddSeconds(TimeInterval))
                 return -1;
 
             var smtpClient = new SmtpClient();

@@ -107,10 +107,8 @@ namespace Synoro.Infrastructure.Providers
                 }
             }
 
-            // Only the exact user name "admin" matches, since the lowercased literal is just
-            // "admin". The check looks for "admin" but adds "Admin", so when the stored role is
-            // "Admin" the list ends up holding it twice.
-            if (UserName == "admin".ToLowerInvariant() && !result.Contains("Admin".ToLowerInvariant()))
+            // The user "admin", in any case, always holds the Admin role, and holds it once.
+            if (UserName.ToLowerInvariant() == "admin" && !result.Contains("Admin"))
                 result.Add("Admin");
 
             return result.ToArray();

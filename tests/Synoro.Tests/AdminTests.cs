@@ -48,6 +48,12 @@ namespace Synoro.Tests
 
             Assert.DoesNotContain(Grid<ActionPage>(controller._AjaxDelete(newer)), r => r.ID == newer);
             Assert.Throws<System.InvalidOperationException>(() => controller._AjaxDelete(newer));
+
+            // An edit that fails to save, here of a page deleted meanwhile, comes back with its values and the reason.
+            var gone = new ActionPage { ID = newer, Title = "Gone" };
+            var failed = (ViewResult)new ActionPagesController().Edit(newer, gone);
+            Assert.Same(gone, failed.Model);
+            Assert.False(failed.ViewData.ModelState.IsValid);
         }
 
         [Fact]

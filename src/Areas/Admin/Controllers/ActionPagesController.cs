@@ -65,9 +65,11 @@ namespace Synoro.Areas.Admin.Controllers
                 _db.SaveChanges();
                 return RedirectToAction("Index");
             }
-            catch
+            catch (System.Exception e)
             {
-                return View();
+                // The form comes back with what was posted and the reason the save failed.
+                ModelState.AddModelError("", e.Message);
+                return View(obj);
             }
         }  
     }

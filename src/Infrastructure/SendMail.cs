@@ -53,6 +53,7 @@ namespace Synoro.Infrastructure
                 // maximum of 3, the third failure drops it.
                 if (v != 0 && v < TimesToSendMax) 
                 {
+                    om.ID = 0; // a new ID puts it behind the rest of the queue
                     om.TimesSent = v;
                     om.LastTry = DateTime.Now;
                     db.OutEmails.Add(om);

@@ -52,8 +52,11 @@ namespace Synoro.Tests
             SendMail.SendSingle();
             Assert.Empty(Queue());
 
-            // A failed send is kept with one try, and left alone on the next call.
+            // A failed send is kept with one try, behind what was queued after it, and left alone on the next call.
             SendMail.AddMail("to@synoro.local", "S", "B");
+            Queue(new OutEmail { MailTo = "not an address", LastTry = DateTime.Now });
+            SendMail.SendSingle();
+            Assert.Equal("not an address", Queue()[0].MailTo);
             SendMail.SendSingle();
             SendMail.SendSingle();
             var failed = Queue().Single();

@@ -87,6 +87,11 @@ namespace Synoro.Infrastructure
             {
                 return om.TimesSent + 1;
             }
+            finally
+            {
+                mail.Dispose();
+                smtpClient.Dispose();
+            }
             return 0;
         }
 

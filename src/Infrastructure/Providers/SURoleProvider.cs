@@ -10,15 +10,15 @@ namespace Synoro.Infrastructure.Providers
         {
             using(var context = new Db())
             {
-                foreach(var item1 in UserNames)
+                foreach(var userName in UserNames)
                 {
-                    foreach(var user in context.Users.Where(r => r.UserName == item1))
+                    foreach(var user in context.Users.Where(r => r.UserName == userName))
                     {
                         // Each user has a single Role field, so every name overwrites the one
                         // before and only the last entry in roleNames is kept.
-                        foreach(var item in roleNames)
+                        foreach(var roleName in roleNames)
                         {
-                            user.Role = item;
+                            user.Role = roleName;
                         }
 
                     }
@@ -87,8 +87,7 @@ namespace Synoro.Infrastructure.Providers
                 // listed.
                 result.AddRange( context.Users.Select(r=>r.Role).Distinct());
             }
-            var array = result.ToArray();
-            return array;
+            return result.ToArray();
         }
 
         public override string[] GetRolesForUser(string UserName)
@@ -158,8 +157,7 @@ namespace Synoro.Infrastructure.Providers
                 // True only while at least one user holds the role.
                 result.AddRange(context.Users.Select(r => r.Role).Distinct());
             }
-            var array = result.Contains(roleName);
-            return array;
+            return result.Contains(roleName);
         }
     }
 }

@@ -41,8 +41,8 @@ namespace Synoro.Infrastructure
 
                 // SendEmail returns 0 on success, -1 when the row must be left alone for now, and
                 // otherwise the new attempt count.
-                var v = SendEmail(om);
-                if (v == -1)
+                var result = SendEmail(om);
+                if (result == -1)
                     return;
 
                 // The row is removed and then re-added instead of being updated, so a retried
@@ -51,10 +51,10 @@ namespace Synoro.Infrastructure
                 db.SaveChanges();
                 // A message is kept only while its attempts stay below TimesToSendMax. With a
                 // maximum of 3, the third failure drops it.
-                if (v != 0 && v < TimesToSendMax) 
+                if (result != 0 && result < TimesToSendMax) 
                 {
                     om.ID = 0; // a new ID puts it behind the rest of the queue
-                    om.TimesSent = v;
+                    om.TimesSent = result;
                     om.LastTry = DateTime.Now;
                     db.OutEmails.Add(om);
                     db.SaveChanges();
@@ -125,8 +125,8 @@ namespace Synoro.Infrastructure
             {
             // Recipients come one per line, and the \r left over from CRLF input is removed from
             // each line.
-            string[] smrs = MailRecipients.Split('\n');
-            foreach (var mr in smrs)
+            string[] lines = MailRecipients.Split('\n');
+            foreach (var mr in lines)
             {
                 string s = mr.Replace("\r","").Trim();
                 if (s != "" && SF.isEmail(s))
